@@ -639,6 +639,7 @@ public class CameraFollow : MonoBehaviour
 	private void ShowScreenshotAnim()
 	{
 		Transform SSTr = target.parent.FindChild("Screenshot Point");
+		SSCamera.SetActive(true);
 		if(LevelSelectScreen.LevelMode == "Ambulances")
 			target.root.Find("AmbLights").gameObject.SendMessage("StopAmbulance");
 		

@@ -216,7 +216,7 @@ public class CameraTouchOrbit : MonoBehaviour
                     // delay.
                     HOTween.From(SeasonLocks[0].transform, 0.5f, new TweenParms().Prop("localScale", new Vector3(2f, 2f, 2f), false).Delay(1f).Ease(EaseType.Linear));
                     GameConstants.IsNightUnlocked = true;
-                    if (GameConstants.IsSnowUnlocked)
+                    if (GameConstants.IsSoundEnabled)
                         AudSrc.PlayOneShot(AudClips[1]);
                 }
             }
@@ -234,7 +234,7 @@ public class CameraTouchOrbit : MonoBehaviour
                 {
                     HOTween.From(SeasonLocks[1].transform, 0.5f, new TweenParms().Prop("localScale", new Vector3(2f, 2f, 2f), false).Delay(1f).Ease(EaseType.Linear));
                     GameConstants.IsSnowUnlocked = true;
-                    if (GameConstants.IsSnowUnlocked)
+                    if (GameConstants.IsSoundEnabled)
                         AudSrc.PlayOneShot(AudClips[1]);
                 }
             }
@@ -250,7 +250,7 @@ public class CameraTouchOrbit : MonoBehaviour
                 {
                     HOTween.From(SeasonLocks[2].transform, 0.5f, new TweenParms().Prop("localScale", new Vector3(2f, 2f, 2f), true).Delay(1f).Ease(EaseType.Linear));
                     GameConstants.IsRainUnlocked = true;
-                    if (GameConstants.IsSnowUnlocked)
+                    if (GameConstants.IsSoundEnabled)
                         AudSrc.PlayOneShot(AudClips[1]);
                 }
                 SeasonLocks[5].SetActive(false);
@@ -963,9 +963,9 @@ public class CameraTouchOrbit : MonoBehaviour
                 SeasonLockPopup.SetActive(true);
                 return;
             }
-            else if (GameConstants.LastSeasonSelected == "Snow" && GameConstants.GameTotalStars < 45)
+            else if (GameConstants.LastSeasonSelected == "Snow" && GameConstants.GameTotalStars < 50)
             {
-                SeasonLockPopupText.text = string.Format(LanguageManager.Instance.GetTextValue("CollectToUnlockRaIn"), "45", LanguageManager.Instance.GetTextValue("Snow"));
+                SeasonLockPopupText.text = string.Format(LanguageManager.Instance.GetTextValue("CollectToUnlockRaIn"), "50", LanguageManager.Instance.GetTextValue("Snow"));
                 SeasonLockPopup.SetActive(true);
                 return;
             }

@@ -148,5 +148,11 @@ public class LevelIcons : MonoBehaviour
 
 	void UnlockStartRowLevels()
 	{
+		// The tag stays locked until level 1 has a positive score.
+		if (GameConstants.GetLevelScore (1) <= 0) {
+			gameObject.tag = "LevelLocked";
+		} else {
+			gameObject.tag = "LevelIcon";
+		}
 	}
 }

@@ -244,9 +244,16 @@ public class LevelSelectScreen : MonoBehaviour
     void UpdateFuelTimer()
     {
         // 20 is the full tank, matching the 20 FuelBar slots. The displayed time adds 300 seconds
-        // (5 minutes) to the remaining fill time. For example, 45 s left gives "5:45 min".
+        // (5 minutes) to the stored time, which counts down from 0 once a second; at -300 (0:00) one
+        // slot fills and the count starts again.
         if (GameConstants.CurrentFuelLevel < 20)
         {
+            if (--GameConstants.TimeTillNextFuelFill <= -300)
+            {
+                GameConstants.TimeTillNextFuelFill = 0;
+                GameConstants.CurrentFuelLevel++;
+                UpdateFuelMeter();
+            }
             FuelTimer.text = string.Format("{0:0}:{1:00} min",
                  Mathf.Floor(((GameConstants.TimeTillNextFuelFill + 300) / 60)),
                  ((GameConstants.TimeTillNextFuelFill + 300) % 60));
@@ -489,8 +496,8 @@ public class LevelSelectScreen : MonoBehaviour
         IsPlayingLockedLevel = true;
         SA.Common.Pattern.Singleton<AndroidGoogleAnalytics>.Instance.SendEvent("Watched Video ad to play locked level", string.Empty, string.Empty, 0);
         // Depends on LockedLevelClicked having been set by the tap handler before the popup was
-        // shown.
-        StartCoroutine("OpenThisLevel", LockedLevelClicked.name.Substring(6));
+        // shown. The name's prefix is the mode's, as in the tap handler.
+        StartCoroutine("OpenThisLevel", LockedLevelClicked.name.Substring(SplashScreen.isNormalLevel ? 6 : 10));
     }
     void ShowFuelPopup()
     {

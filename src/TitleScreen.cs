@@ -299,7 +299,7 @@ public class TitleScreen : MonoBehaviour
         {
             HOTween.To(ControlsPopup.transform, 1, new TweenParms().Prop("localPosition", new PlugVector3X(-0.25f)).Ease(EaseType.EaseOutCirc));
         }
-        if (LanguagePopup.transform.localPosition.x > 0 && actn != "OpenCloselanguage")
+        if (LanguagePopup.transform.localPosition.x > 0 && actn != "OpenCloseLanguage")
         {
             HOTween.To(LanguagePopup.transform, 1, new TweenParms().Prop("localPosition", new PlugVector3X(-0.25f)).Ease(EaseType.EaseOutCirc));
         }
