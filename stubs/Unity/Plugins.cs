@@ -141,7 +141,7 @@ namespace EVP
 			if (throttleInput > 0f) speed = Math.Min(maxSpeedForward, speed + 4f * throttleInput * dt);
 			else if (brakeInput > 0f) speed = speed > 0.05f ? Math.Max(0f, speed - 8f * brakeInput * dt) : Math.Max(-maxSpeedForward * 0.3f, speed - 2f * brakeInput * dt);
 			else speed = Math.Abs(speed) < 1.5f * dt ? 0f : speed - Math.Sign(speed) * 1.5f * dt;
-			transform.rotation = transform.rotation * Quaternion.Euler(0f, Mathf.Clamp(steerInput, -1f, 1f) * 40f * Mathf.Clamp(speed / 5f, -1f, 1f) * dt, 0f);
+			transform.rotation = transform.rotation * Quaternion.Euler(0f, Mathf.Clamp(steerInput, -1f, 1f) * 70f * Mathf.Clamp(speed / 5f, -1f, 1f) * dt, 0f);
 			transform.position = transform.position + transform.forward * (speed * dt);
 		}
 	}
