@@ -6,7 +6,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
-using System.Threading.Tasks;
 
 namespace UnityEngine
 {
@@ -267,17 +266,22 @@ namespace UnityEngine
 		public static float fogStartDistance, fogEndDistance;
 	}
 
-	// A web request, fetched in the background; a coroutine that yields it waits until it is done.
+	// A web request. The player's frames run faster than real time, so it is fetched at once, and a coroutine
+	// that yields it goes on in the next frame.
 	public class WWW : CustomYieldInstruction
 	{
-		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
-		readonly Task<byte[]> request;
+		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
+		readonly byte[] body;
+		public string error { get; private set; }
 
-		public WWW(string url) { request = client.GetByteArrayAsync(url); }
+		public WWW(string url)
+		{
+			try { body = client.GetByteArrayAsync(url).GetAwaiter().GetResult(); }
+			catch (Exception e) { error = e.GetBaseException().Message; }
+		}
 
-		public override bool keepWaiting { get { return !request.IsCompleted; } }
-		public string error { get { return request.IsCompletedSuccessfully ? null : request.Exception?.GetBaseException().Message ?? "unfinished"; } }
-		public string text { get { return System.Text.Encoding.UTF8.GetString(request.Result); } }
+		public override bool keepWaiting { get { return false; } }
+		public string text { get { return System.Text.Encoding.UTF8.GetString(body); } }
 		public Texture2D texture { get { return new Texture2D(1, 1); } }
 	}
 
