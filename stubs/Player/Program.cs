@@ -108,15 +108,16 @@ namespace Player
 			{
 				StringBuilder b = new StringBuilder();
 				tk2dSprite s = go.GetComponent<tk2dSprite>();
-				if (s != null) b.Append(" [" + s.spriteName + "]");
+				if (s != null && s.color.a > 0.02f) b.Append(" [" + s.spriteName + "]");
 				tk2dTextMesh t = go.GetComponent<tk2dTextMesh>();
-				if (t != null) b.Append(" \"" + t.text + "\"");
+				if (t != null && t.color.a > 0.02f) b.Append(" \"" + t.text + "\"");
 				Light l = go.GetComponent<Light>();
 				if (l != null) b.Append(l.enabled ? " (light on)" : " (light off)");
 				if (go.GetComponent<MeshRenderer>() != null) b.Append(" (model)");
 				if (b.Length == 0) continue;
 				Vector3 p = go.transform.position;
-				Engine.Print("  " + go.name + b + " at " + p);
+				Transform parent = go.transform.parent;
+				Engine.Print("  " + (parent != null ? parent.gameObject.name + "/" : "") + go.name + b + " at " + p);
 			}
 		}
 

@@ -157,7 +157,9 @@ namespace Player
 			n.StarsText = s.StarsTxt;
 			for (int i = 0; i < 100; i++) LevelIcon(n.normalLevelTab, "Level_" + (i + 1), i, false);
 			for (int i = 0; i < 30; i++) LevelIcon(n.precisionLevelTab, "Precision_" + (i + 1), i, true);
+			// Clear until their unlock animation plays.
 			s.LevelLocks = new[] { Sprite("Level2Lock", go, "Lock"), Sprite("Level3Lock", go, "Lock"), Sprite("Level1Lock", go, "Lock") };
+			foreach (tk2dSprite l in s.LevelLocks) l.color = new Color(1, 1, 1, 0);
 			s.Level2Col = n.normalLevelTab.transform.Find("Level_2").GetComponent<BoxCollider>();
 			s.Level3Col = n.normalLevelTab.transform.Find("Level_3").GetComponent<BoxCollider>();
 		}
