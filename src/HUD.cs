@@ -23,7 +23,7 @@ public class HUD : MonoBehaviour
 	public GameEndScreen EndScreen;
 
 	EVP.VehicleController Vehicle;
-	bool Gas, Brake, Failed, Paused;
+	bool Gas, Brake, Failed;
 	float TimeLeft, Elapsed;
 
 	void Awake()
@@ -56,9 +56,9 @@ public class HUD : MonoBehaviour
 	{
 		if (Vehicle == null || ParkingComplete || Failed)
 			return;
-		Vehicle.steerInput = Paused ? 0f : SteeringWheel.SteeringRotation;
-		Vehicle.throttleInput = Gas && !Paused ? 1f : 0f;
-		Vehicle.brakeInput = Brake || Paused ? 1f : 0f;
+		Vehicle.steerInput = SteeringWheel.SteeringRotation;
+		Vehicle.throttleInput = Gas ? 1f : 0f;
+		Vehicle.brakeInput = Brake ? 1f : 0f;
 		if (LevelSelectScreen.LevelMode == "TopGear")
 			return;
 
@@ -181,7 +181,7 @@ public class HUD : MonoBehaviour
 		for (int i = 0; i < Steps.Length; i++)
 			Steps[i].SetActive(i == TutorialObjectCounter - 1);
 		TutorialNextButton.SetActive(TutorialObjectCounter != 5 && TutorialObjectCounter < Steps.Length);
-		Paused = TutorialObjectCounter == 5;
+		Vehicle.GetComponent<Rigidbody>().isKinematic = TutorialObjectCounter == 5;
 		if (TutorialObjectCounter == 4)
 			Camera.main.SendMessage("ChangeTutorialCamera");
 		if (TutorialObjectCounter == Steps.Length)
