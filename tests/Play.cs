@@ -32,6 +32,31 @@ public class Play : IDisposable
 		return output;
 	}
 
+	// A game launched once, so that saved values set next are kept rather than replaced by the first-launch defaults.
+	public static Play Started()
+	{
+		Play play = new Play();
+		play.Run("wait 6");
+		return play;
+	}
+
+	// What a player who got further would have saved.
+	public Play Set(string key, object value)
+	{
+		File.AppendAllText(Path.Combine(SaveDir, "prefs.txt"), key + "\t" + value + "\n");
+		return this;
+	}
+
+	public static readonly string[] ToLevelSelect = { "wait 6", "press TitleScreen ButtonActions Next", "wait 6" };
+
+	// Drive from the start, with the gas held for that long, brake, and stop in the spot 20 ahead.
+	public static string[] Park(double gas)
+	{
+		return new[] { "press HUD ButtonActions GasDown", "wait " + gas, "press HUD ButtonActions GasUp", "press HUD ButtonActions BrakeDown", "wait 2" };
+	}
+
+	public static readonly string[] Drive = { "press MainCamera CarSelectButtonPressed GoPark", "wait 1.5" };
+
 	// Lines of the last "screen" in a printout, each "name ..." as the screen command prints it.
 	public static string[] Screen(string output)
 	{

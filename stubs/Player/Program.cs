@@ -104,18 +104,21 @@ namespace Player
 		static void PrintScreen()
 		{
 			Engine.Print("screen: " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+			Engine.Print("  light: ambient " + RenderSettings.ambientIntensity + (RenderSettings.fog ? ", fog" : "") + (Camera.main != null ? ", sky " + Camera.main.backgroundColor : ""));
 			foreach (GameObject go in Engine.Objects.Where(o => o.activeInHierarchy))
 			{
 				StringBuilder b = new StringBuilder();
 				tk2dSprite s = go.GetComponent<tk2dSprite>();
-				if (s != null && s.color.a > 0.02f) b.Append(" [" + s.spriteName + "]");
+				if (s != null && s.color.a > 0.02f) b.Append(" [" + s.spriteName + "]" + (s.color.r < 0.99f || s.color.g < 0.99f || s.color.b < 0.99f ? " tinted " + s.color : ""));
 				tk2dTextMesh t = go.GetComponent<tk2dTextMesh>();
 				if (t != null && t.color.a > 0.02f) b.Append(" \"" + t.text + "\"");
 				Light l = go.GetComponent<Light>();
 				if (l != null) b.Append(l.enabled ? " (light on)" : " (light off)");
 				if (go.GetComponent<MeshRenderer>() != null) b.Append(" (model)");
+				if (go.GetComponent<Camera>() != null) b.Append(" (camera)");
 				if (b.Length == 0) continue;
-				Vector3 p = go.transform.position;
+				Vector3 p = go.transform.position, r = go.transform.eulerAngles;
+				if (Math.Abs(r.x) + Math.Abs(r.y) + Math.Abs(r.z) > 0.01f) b.Append(" turned " + r);
 				Transform parent = go.transform.parent;
 				Engine.Print("  " + (parent != null ? parent.gameObject.name + "/" : "") + go.name + b + " at " + p);
 			}
