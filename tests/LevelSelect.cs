@@ -61,6 +61,8 @@ public class LevelSelect
 		output = play.Run(Then("tap Level_1", "wait 2", "screen"));
 		Assert.NotNull(Play.Shown(output, "LevelSelectScreen/NoFuelPopup"));
 		Assert.DoesNotContain("scene loaded: Level", output);
+		using Play fresh = Play.Started().Set("IS_FIRST_TRY", 0);
+		Assert.DoesNotContain("scene loaded: Level", fresh.Run(Then("tap Level_2", "wait 6")));
 	}
 
 	[Fact]
