@@ -204,7 +204,7 @@ namespace UnityEngine
 
 	public class Texture { }
 
-	public enum TextureFormat { RGB24, ARGB32 }
+	public enum TextureFormat { RGB24 }
 
 	public class Texture2D : Texture
 	{
@@ -255,7 +255,7 @@ namespace UnityEngine
 		public CollisionModule collision { get { return new CollisionModule(); } }
 	}
 
-	public enum FogMode { Linear, Exponential }
+	public enum FogMode { Linear }
 
 	public static class RenderSettings
 	{
