@@ -64,7 +64,7 @@ public class HUD : MonoBehaviour
 
 		Elapsed += Time.deltaTime;
 		TimeLeft -= Time.deltaTime;
-		TimerText.text = Mathf.FloorToInt(Mathf.Clamp(TimeLeft, 0f, TimeLeft)).ToString();
+		TimerText.text = Mathf.FloorToInt(Mathf.Clamp(TimeLeft, 0f, LevelInstance.LevelTotalTime)).ToString();
 		if (ParkingSpot.IsParked && Mathf.Abs(Vehicle.speed) < 0.1f)
 			LevelComplete();
 		else if (TimeLeft <= 0f && !GameConstants.IsTutorialOn)
