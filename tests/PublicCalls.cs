@@ -7,14 +7,20 @@ using Xunit;
 // Calls no screen makes, made in this process on the player's own engine.
 public class PublicCalls
 {
-	[Fact]
-	public void TestLoadsTheLevelOverTheCurrentSceneAndDeleteDataClearsTheSave()
+	static StringWriter Start(Play play)
 	{
-		using Play play = new Play();
 		Environment.SetEnvironmentVariable("PARKING_SAVE_DIR", play.SaveDir);
 		StringWriter output = new StringWriter();
 		Engine.Out = output;
 		Player.Game.Start();
+		return output;
+	}
+
+	[Fact]
+	public void TestLoadsTheLevelOverTheCurrentSceneAndDeleteDataClearsTheSave()
+	{
+		using Play play = new Play();
+		StringWriter output = Start(play);
 		Player.Game.Wait(1);
 		new GameObject("Test").AddComponent<Test>().SendMessage("ButtonClick");
 		Player.Game.Wait(0.1f);
@@ -30,10 +36,7 @@ public class PublicCalls
 	public void APackThatATestMarksPaidGrantsItsCoins()
 	{
 		using Play play = new Play();
-		Environment.SetEnvironmentVariable("PARKING_SAVE_DIR", play.SaveDir);
-		StringWriter output = new StringWriter();
-		Engine.Out = output;
-		Player.Game.Start();
+		StringWriter output = Start(play);
 		foreach (string command in new[] { "wait 6", "press TitleScreen ButtonActions GoToStore", "wait 3" }) Player.Game.Run(command);
 		AndroidInAppPurchaseManager.Instance.MarkPaid("com.peltavia.ups.pack1");
 		Player.Game.Run("press Store BuyCoinsPack pack1");
