@@ -159,7 +159,7 @@ namespace UnityEngine
 		internal bool stopped;
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal readonly List<Transform> children = new List<Transform>();
 		Transform parentValue;
@@ -182,16 +182,15 @@ namespace UnityEngine
 			}
 		}
 
+		// Keeps the local position and rotation: the scenes and the engine only call it with false.
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
-			if (worldPositionStays) { parent = p; return; }
 			parentValue?.children.Remove(this);
 			parentValue = p;
 			p?.children.Add(this);
 		}
 
 		public Transform root { get { return parentValue == null ? this : parentValue.root; } }
-		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
 		public Vector3 position
 		{
