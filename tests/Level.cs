@@ -53,6 +53,7 @@ public class Level
 		output = play.Run(At("Level_2", "press MainCamera ChangeSeason Night", "wait 0.5", "screen"));
 		Assert.StartsWith("SeasonInfo/SeasonReward \"Park here to earn ^GFFCD31FFFF6900FF200^ coins\"", Play.Shown(output, "SeasonInfo/SeasonReward"));
 		Assert.Contains("light: ambient 0.4, sky RGBA(0, 0, 0, 1)", output);
+		Assert.Contains("/NightModeLights (light on)", output);
 		play.Set("GAME_TOTAL_STARS", 50);
 		Assert.Contains("Started Level with Mini Zeal / Snow", play.Run(At("Level_2", "press MainCamera ChangeSeason Snow", "wait 0.5").Concat(Play.Drive).ToArray()));
 	}
@@ -78,6 +79,7 @@ public class Level
 		string output = play.Run(At("Level_3", "press MainCamera CarSelectButtonPressed GoPark", "wait 1", "screen", "press MainCamera StartLevel", "wait 0.5", "screen"));
 		string[] shots = Shots(output);
 		Assert.NotNull(Play.Shown(shots[0], "FuelTutorialPopup/FuelTutorial"));
+		Assert.Null(Play.Shown(shots[0], "FuelMeter/FuelBar_20"));
 		Assert.Null(Play.Shown(shots[0], "Controls/SteeringWheel"));
 		Assert.StartsWith("Controls/SteeringWheel [SteeringWheel] at (-2.8", Play.Shown(shots[1], "Controls/SteeringWheel"));
 		Assert.NotNull(Play.Shown(shots[1], "Cargo 1(Clone)"));

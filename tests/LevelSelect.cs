@@ -35,9 +35,11 @@ public class LevelSelect
 		using Play play = Play.Started().Set("IS_FUEL_TUTORIAL_SHOWN", 1);
 		string output = play.Run(new[] { "wait 6", "press TitleScreen ButtonActions Next", "wait 4" }.Concat(Play.Drive).Concat(Play.Park(2.55)).Concat(new[] { "press HUD ButtonActions Back", "wait 2.2", "screen", "wait 4", "screen", "tap Level_2", "wait 6" }).ToArray());
 		string during = output.Substring(0, output.LastIndexOf("screen:"));
-		Assert.NotNull(Play.Shown(during, "LevelSelectScreen/Level1Lock"));
-		Assert.Null(Play.Shown(output, "LevelSelectScreen/Level1Lock"));
-		Assert.Null(Play.Shown(output, "LevelSelectScreen/Level2Lock"));
+		Assert.NotNull(Play.Shown(during, "Level_1/Lock"));
+		Assert.NotNull(Play.Shown(during, "Level_2/Lock"));
+		Assert.Null(Play.Shown(output, "Level_1/Lock"));
+		Assert.Null(Play.Shown(output, "Level_2/Lock"));
+		Assert.Null(Play.Shown(output, "Level_3/Lock"));
 		Assert.Contains("analytics: view Level Number 2", output);
 	}
 

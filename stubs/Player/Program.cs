@@ -100,16 +100,18 @@ namespace Player
 			return !Engine.QuitRequested;
 		}
 
-		// What is shown: each active object's name with its sprite, text, light or model, and where it is.
+		// What is shown: each active object's name with its sprite, sliced sprite's size, text, light or model, and where it is.
 		static void PrintScreen()
 		{
 			Engine.Print("screen: " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
-			Engine.Print("  light: ambient " + RenderSettings.ambientIntensity + (RenderSettings.fog ? ", fog" : "") + (Camera.main != null ? ", sky " + Camera.main.backgroundColor : ""));
+			Engine.Print("  light: ambient " + RenderSettings.ambientIntensity.ToString(CultureInfo.InvariantCulture) + (RenderSettings.fog ? ", fog" : "") + (Camera.main != null ? ", sky " + Camera.main.backgroundColor : ""));
 			foreach (GameObject go in Engine.Objects.Where(o => o.activeInHierarchy))
 			{
 				StringBuilder b = new StringBuilder();
 				tk2dSprite s = go.GetComponent<tk2dSprite>();
 				if (s != null && s.color.a > 0.02f) b.Append(" [" + s.spriteName + "]" + (s.color.r < 0.99f || s.color.g < 0.99f || s.color.b < 0.99f ? " tinted " + s.color : ""));
+				tk2dSlicedSprite ss = go.GetComponent<tk2dSlicedSprite>();
+				if (ss != null && ss.color.a > 0.02f) b.Append(" [sliced " + ss.dimensions + "]");
 				tk2dTextMesh t = go.GetComponent<tk2dTextMesh>();
 				if (t != null && t.color.a > 0.02f) b.Append(" \"" + t.text + "\"");
 				Light l = go.GetComponent<Light>();

@@ -157,55 +157,56 @@ namespace Player
 			n.StarsText = s.StarsTxt;
 			for (int i = 0; i < 100; i++) LevelIcon(n.normalLevelTab, "Level_" + (i + 1), i, false);
 			for (int i = 0; i < 30; i++) LevelIcon(n.precisionLevelTab, "Precision_" + (i + 1), i, true);
-			// Clear until their unlock animation plays.
-			s.LevelLocks = new[] { Sprite("Level2Lock", go, "Lock"), Sprite("Level3Lock", go, "Lock"), Sprite("Level1Lock", go, "Lock") };
-			foreach (tk2dSprite l in s.LevelLocks) l.color = new Color(1, 1, 1, 0);
+			s.LevelLocks = new[] { "Level_2", "Level_3", "Level_1" }.Select(l => n.normalLevelTab.transform.Find(l + "/Lock").GetComponent<tk2dSprite>()).ToArray();
 			s.Level2Col = n.normalLevelTab.transform.Find("Level_2").GetComponent<BoxCollider>();
 			s.Level3Col = n.normalLevelTab.transform.Find("Level_3").GetComponent<BoxCollider>();
 		}
 
 		static void Garage()
 		{
-			Cam("MainCamera", null, 0, 1, -6, "MainCamera");
-			GameObject go = Obj("Store", Obj("Orbit"));
+			// Store turns its parent, the orbit, and moves the main camera inside it; the labels are on the HUD camera.
+			GameObject orbit = Obj("Orbit");
+			Cam("MainCamera", orbit, 0, 1, -6, "MainCamera");
+			GameObject go = Obj("Store", orbit);
 			Add<AudioSource>(go);
 			Store s = Add<Store>(go);
 			s.AudClips = Clips(2);
 			s.HUD = Cam("GarageHUD", null, 0, 100);
-			s.StoreButtons = Many(11, i => Sprite("StoreButton_" + i, go, "Btn_" + i));
+			GameObject ui = Obj("UI", s.HUD.gameObject, 0, 0, 10);
+			s.StoreButtons = Many(11, i => Sprite("StoreButton_" + i, ui, "Btn_" + i));
 			s.StoreButtons[9].name = "TopGearButton";
 			s.StoreButtons[10].name = "RemoveAdsButton";
-			s.CoinsTab = Obj("CoinsTab", go, 0, 0, 0, false);
-			s.DealsTab = Obj("DealsTab", go, 0, 0, 0, false);
-			s.LockIcon = Sprite("Lock", go, "Lock").gameObject;
-			s.LoadingPopup = Popup("LoadingPopup", go);
+			s.CoinsTab = Obj("CoinsTab", ui, 0, 0, 0, false);
+			s.DealsTab = Obj("DealsTab", ui, 0, 0, 0, false);
+			s.LockIcon = Sprite("Lock", ui, "Lock").gameObject;
+			s.LoadingPopup = Popup("LoadingPopup", ui);
 			s.DealsBuyButtons = Many(8, i => Sprite("DealBuy_" + (i + 1), s.DealsTab, "Btn_Buy").gameObject);
 			s.DealsPurchased = Many(8, i => Sprite("DealPurchased_" + (i + 1), s.DealsTab, "Purchased", 0, 0, false).gameObject);
-			s.CarName = Text("CarName", go);
-			s.TotalCoins = Text("TotalCoins", go);
-			s.VehiclePrice = Text("VehiclePrice", go);
-			s.VehicleTopSpeed = Text("VehicleTopSpeed", go);
+			s.CarName = Text("CarName", ui);
+			s.TotalCoins = Text("TotalCoins", ui);
+			s.VehiclePrice = Text("VehiclePrice", ui);
+			s.VehicleTopSpeed = Text("VehicleTopSpeed", ui);
 			s.Txt_PercentageLoaded = Text("PercentageLoaded", s.LoadingPopup);
-			s.VehicleCategory = Text("VehicleCategory", go);
-			s.StoreTxt = Text("StoreText", go);
-			s.GarageTxt = Text("GarageText", go);
-			s.DealsTxt = Text("DealsText", go);
-			s.CoinsTxt = Text("CoinsText", go);
-			s.SpeedTxt = Text("SpeedText", go);
-			s.BrakeTxt = Text("BrakeText", go);
-			s.HandlingTxt = Text("HandlingText", go);
-			s.TopSpeedTxt = Text("TopSpeedText", go);
-			s.NotEnoughCoinsTxt = Text("NotEnoughCoinsText", Popup("NotEnoughCoinsPopup", go));
+			s.VehicleCategory = Text("VehicleCategory", ui);
+			s.StoreTxt = Text("StoreText", ui);
+			s.GarageTxt = Text("GarageText", ui);
+			s.DealsTxt = Text("DealsText", ui);
+			s.CoinsTxt = Text("CoinsText", ui);
+			s.SpeedTxt = Text("SpeedText", ui);
+			s.BrakeTxt = Text("BrakeText", ui);
+			s.HandlingTxt = Text("HandlingText", ui);
+			s.TopSpeedTxt = Text("TopSpeedText", ui);
+			s.NotEnoughCoinsTxt = Text("NotEnoughCoinsText", Popup("NotEnoughCoinsPopup", ui));
 			s.NoCoinsPopup = s.NotEnoughCoinsTxt.transform.parent.gameObject;
 			s.DealTxt = Many(16, i => Text("DealText_" + (i + 1), s.DealsTab));
-			s.EarnFreeCoinsTxt = Text("EarnFreeCoinsText", go);
+			s.EarnFreeCoinsTxt = Text("EarnFreeCoinsText", ui);
 			s.NoAdsTxt = Text("NoAdsText", s.StoreButtons[10].gameObject);
-			s.RestorePurchaseTxt = Text("RestorePurchaseText", go);
-			s.Fade = Sprite("Fade", go, "Fade", 0, 0, false);
-			s.CarAlreadyPurchased = Sprite("AlreadyPurchased", go, "Purchased");
+			s.RestorePurchaseTxt = Text("RestorePurchaseText", ui);
+			s.Fade = Sprite("Fade", ui, "Fade", 0, 0, false);
+			s.CarAlreadyPurchased = Sprite("AlreadyPurchased", ui, "Purchased");
 			s.LoadingBar = Sliced("LoadingBar", s.LoadingPopup);
-			s.CarStats = Many(3, i => Sliced("Stat_" + new[] { "Speed", "Brake", "Handling" }[i], go, true));
-			s.FreeCoinsIcon = Sprite("FreeCoinsIcon", Obj("FreeCoins", go, 0, 0, 0, false), "Btn_FreeCoins").transform;
+			s.CarStats = Many(3, i => Sliced("Stat_" + new[] { "Speed", "Brake", "Handling" }[i], ui, true));
+			s.FreeCoinsIcon = Sprite("FreeCoinsIcon", Obj("FreeCoins", ui, 0, 0, 0, false), "Btn_FreeCoins").transform;
 			s.target = Obj("Target").transform;
 			int n = 0;
 			s.Vehicles = Vehicles.SelectMany((names, kind) => names.Select(name =>
@@ -292,6 +293,7 @@ namespace Player
 				GameObject go = Obj("City");
 				CompleteCity c = Add<CompleteCity>(go);
 				c.NightModeLights = Obj("NightModeLights", go, 0, 0, 0, false);
+				Add<Light>(c.NightModeLights);
 				c.UDLogo = Sprite("CityLogo", go, "Logo", 0, 20).transform;
 				c.Sun = Sprite("Sun", go, "sun", 0, 60);
 				c.City = Add<MeshRenderer>(Obj("Buildings", go));
@@ -417,9 +419,13 @@ namespace Player
 			f.CheckpointText = Text("Checkpoints", Obj("CheckpointPanel", ui, -3, 2, 0, false));
 			f.ScreenshotTexts = new[] { Text("ShotLevel", f.ScreenshotImage), Text("ShotScore", f.ScreenshotImage), Text("ShotVehicle", f.ScreenshotImage) };
 
-			GameObject strip = Obj("BottomStrip", ui);
+			GameObject strip = Obj("BottomStrip", ui, 0, -2);
 			string[] codes = { "LT_ArrowLeft", "RT_ArrowRight", "DN_Seasons", "DN_TopSpeed", "UP_CarName", "DN_Drive", "DN_Price", "DN_Garage", "UP_CarNameShadow", "LT_Back", "LT_Coins", "RT_Stars", "LT_Invincibility", "LT_Freeze" };
-			o.BottomStripButtons = Many(codes.Length, i => Sprite(codes[i], strip, "Btn_" + codes[i].Substring(3)).gameObject);
+			// Each by its code's edge, a unit beyond where it slides in; DN_ ones below the strip's line, the
+			// Drive, Price and Garage row hidden at -0.72 until CameraTouchOrbit raises one to 0.29.
+			float[] xs = { -4.5f, 4.5f, -2, 0, 0, 0, 0, 1.5f, 0, -3.5f, -3.6f, 3.6f, -3.5f, -3.5f };
+			float[] ys = { 1.6f, 1.6f, -0.72f, -0.2f, 1.7f, -0.72f, -0.72f, -0.72f, 0.7f, 4.1f, 4.2f, 4.2f, 3, 2.5f };
+			o.BottomStripButtons = Many(codes.Length, i => Sprite(codes[i], strip, "Btn_" + codes[i].Substring(3), xs[i], ys[i]).gameObject);
 			o.BottomStripButtons[3].AddComponent<tk2dTextMesh>();
 			o.BottomStripButtons[4].AddComponent<tk2dTextMesh>();
 			foreach (int i in new[] { 6, 8, 10, 11 }) Text("Text", o.BottomStripButtons[i]);

@@ -73,25 +73,22 @@ namespace Holoville.HOTween
 			return t;
 		}
 
+		// A plug-in's relativity is its own (these plug-ins, made from one value, are absolute), not Prop's flag.
 		static object EndValue(object current, object value, bool relative)
 		{
 			if (value is PlugVector3X px)
 			{
 				Vector3 v = (Vector3)current;
-				v.x = relative ? v.x + px.value : px.value;
+				v.x = px.value;
 				return v;
 			}
 			if (value is PlugVector3Y py)
 			{
 				Vector3 v = (Vector3)current;
-				v.y = relative ? v.y + py.value : py.value;
+				v.y = py.value;
 				return v;
 			}
-			if (value is PlugColor pc)
-			{
-				Color c = (Color)current, d = pc.value;
-				return relative ? new Color(c.r + d.r, c.g + d.g, c.b + d.b, c.a + d.a) : d;
-			}
+			if (value is PlugColor pc) return pc.value;
 			if (current is Quaternion q)
 			{
 				Vector3 start = q.eulerAngles;
