@@ -221,7 +221,9 @@ public class HUD : MonoBehaviour
 				ShowTutorialStep();
 				break;
 			case "Retry":
-				SceneManager.LoadScene("Level");
+				// An empty tank, or a locked level played once through the video, goes back to the level select.
+				LevelSelectScreen.ShowFuelEmpty = GameConstants.CurrentFuelLevel < 1;
+				SceneManager.LoadScene(LevelSelectScreen.ShowFuelEmpty || LevelSelectScreen.IsPlayingLockedLevel ? "3_LevelSelectScreen" : "Level");
 				break;
 			case "Back":
 				// Top Gear has no level select behind it, so it goes back to the title.

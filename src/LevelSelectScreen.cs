@@ -477,6 +477,7 @@ public class LevelSelectScreen : MonoBehaviour
         {
             GameConstants.CurrentFuelLevel = 20;
         }
+        UpdateFuelMeter();
         AndroidMessage.Create("Congrats!!!", "You got 2 fuel pack");
         SA.Common.Pattern.Singleton<AndroidGoogleAnalytics>.Instance.SendEvent("Watched Video ad at Level Select", string.Empty, string.Empty, 0);
     }

@@ -120,7 +120,6 @@ public class Store : MonoBehaviour {
 		Vehicles[CurrentVehicleIndex].position = Vector3.zero;
 		
 		TotalCoins.text = GameConstants.GameTotalCoins.ToString("00000");
-		ChangeCar("Nowhere"); 
 		CheckPurchaseStatus();
 		HOTween.To(StoreButtons[3].transform, 1f, new TweenParms()
 						.Prop("localPosition", new PlugVector3Y(-0.2f))
@@ -160,6 +159,7 @@ public class Store : MonoBehaviour {
 		BrakeTxt.text = LanguageManager.Instance.GetTextValue("Brake");
 		HandlingTxt.text = LanguageManager.Instance.GetTextValue("Handling");
 		VehicleTopSpeed.text = LanguageManager.Instance.GetTextValue("TopSpeed") + " 51 mph";
+		ChangeCar("Nowhere"); 
 		NotEnoughCoinsTxt.text = LanguageManager.Instance.GetTextValue("NotEnoughCoins");
 		
 		for(int i = 0; i < 16; i ++) {

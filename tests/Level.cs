@@ -34,10 +34,14 @@ public class Level
 		Assert.NotNull(Play.Shown(shots[1], "UI/Lock"));
 		Assert.NotNull(Play.Shown(shots[2], "UI/CarLockedPopup"));
 		play.Set("GAME_TOTAL_COINS", 2100);
-		output = play.Run(At("Level_3", "press MainCamera ChangeCar Right", "wait 0.5", "press MainCamera CarSelectButtonPressed BuyWithCoins", "screen", "press MainCamera CarSelectButtonPressed GoToGarage", "wait 1"));
+		output = play.Run(At("Level_3", "press MainCamera ChangeCar Right", "wait 0.5", "press MainCamera CarSelectButtonPressed BuyWithCoins", "wait 0.5", "screen", "press MainCamera CarSelectButtonPressed GoToGarage", "wait 1", "screen"));
+		shots = Shots(output);
 		Assert.Contains("message: Well done! - Crush 3500", output);
-		Assert.StartsWith("LT_Coins/Text \"100\"", Play.Shown(output, "LT_Coins/Text"));
+		Assert.StartsWith("LT_Coins/Text \"100\"", Play.Shown(shots[0], "LT_Coins/Text"));
+		Assert.True(Coordinate(Play.Shown(shots[0], "BottomStrip/DN_Drive"), 1) > Coordinate(Play.Shown(shots[0], "BottomStrip/DN_Price"), 1), "Drive back up");
 		Assert.Contains("scene loaded: Garage", output);
+		Assert.StartsWith("UI/VehicleTopSpeed \"Top speed: 48 mph\"", Play.Shown(shots[1], "UI/VehicleTopSpeed"));
+		Assert.StartsWith("UI/VehicleCategory \"Category: Truck\"", Play.Shown(shots[1], "UI/VehicleCategory"));
 		Assert.Contains("scene loaded: 3_LevelSelectScreen", play.Run(At("Level_3", "press MainCamera CarSelectButtonPressed BackToLevelSelect", "wait 1")));
 	}
 
@@ -147,7 +151,7 @@ public class Level
 	}
 
 	[Fact]
-	public void RunningOutOfTimeFailsAndRetryReloadsTheLevel()
+	public void RunningOutOfTimeFailsAndRetryReloadsTheLevelWhileFuelIsLeft()
 	{
 		using Play play = Player();
 		string output = play.Run(At("Level_2").Concat(Play.Drive).Concat(new[] { "wait 60", "screen", "press HUD ButtonActions Retry", "wait 1", "screen" }).ToArray());
@@ -156,6 +160,12 @@ public class Level
 		Assert.Null(Play.Shown(shots[0], "GameEndScreen/WinPopup"));
 		Assert.Equal(2, output.Split("scene loaded: Level").Length - 1);
 		Assert.NotNull(Play.Shown(shots[1], "BottomStrip/DN_Drive"));
+		// On the last fuel slot, Retry goes to the level select with its no-fuel popup instead.
+		play.Set("CURRENT_FUEL_LEVEL", 1);
+		output = play.Run(At("Level_2").Concat(Play.Drive).Concat(new[] { "wait 60", "press HUD ButtonActions Retry", "wait 3", "screen" }).ToArray());
+		Assert.DoesNotContain("error", output);
+		Assert.Equal(1, output.Split("scene loaded: Level").Length - 1);
+		Assert.NotNull(Play.Shown(output, "LevelSelectScreen/NoFuelPopup"));
 	}
 
 	[Fact]

@@ -82,21 +82,22 @@ public class LevelSelect
 	}
 
 	[Fact]
-	public void ALockedPrecisionLevelPlaysOnceAfterItsVideo()
+	public void ALockedPrecisionLevelPlaysOnlyOnceAfterItsVideo()
 	{
 		using Play play = Player();
-		string output = play.Run(Then("press NormalLevelCheck LoadThisTab PrecisionSelect", "wait 1", "tap Precision_5", "press LevelSelectScreen ButtonActions WatchVideoForLevelUnlock", "wait 6"));
+		string output = play.Run(Then("press NormalLevelCheck LoadThisTab PrecisionSelect", "wait 1", "tap Precision_5", "press LevelSelectScreen ButtonActions WatchVideoForLevelUnlock", "wait 6", "press MainCamera CloseVideoAdPanel").Concat(Play.Drive).Concat(Play.Park(2.55)).Concat(new[] { "press HUD ButtonActions Retry", "wait 2" }).ToArray());
 		Assert.DoesNotContain("error", output);
 		Assert.Contains("analytics: view Level Number 5", output);
+		Assert.EndsWith("scene loaded: 3_LevelSelectScreen", output.Split('\n').Last(l => l.StartsWith("scene loaded: ")));
 	}
 
 	[Fact]
 	public void AVideoGivesTwoFuelSlotsUpToTwenty()
 	{
 		using Play play = Player().Set("CURRENT_FUEL_LEVEL", 17);
-		string output = play.Run(Then("press LevelSelectScreen ButtonActions ShowVideoAd", "wait 0.1", "press LevelSelectScreen ButtonActions ShowVideoAd", "wait 0.1"));
+		string output = play.Run(Then("press LevelSelectScreen ButtonActions ShowVideoAd", "wait 0.1", "press LevelSelectScreen ButtonActions ShowVideoAd", "wait 0.1", "screen"));
 		Assert.Contains("message: Congrats!!! - You got 2 fuel pack", output);
-		Assert.Equal(20, Play.Screen(play.Run(Then("screen"))).Count(l => l.StartsWith("FuelMeter/FuelBar_")));
+		Assert.Equal(20, Play.Screen(output).Count(l => l.StartsWith("FuelMeter/FuelBar_")));
 	}
 
 	[Fact]
