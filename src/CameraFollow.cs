@@ -83,7 +83,9 @@ public class CameraFollow : MonoBehaviour
 			CurrentCheckpointIndex = 0;
 			target.root.Find("AmbLights").gameObject.SendMessage("StartAmbulance");
 			// Checkpoint 0 stays active. The rest stay hidden until they are reached, and the
-			// counter starts at "0 / N".
+			// counter starts at "0 / N". At night every checkpoint's light is on.
+			if(GameConstants.LastSeasonSelected == "Night")
+				Checkpoints[0].GetComponent<Light>().enabled = true;
 			for(int i=1; i<Checkpoints.Length; i++)
 			{
 				if(GameConstants.LastSeasonSelected == "Night")
@@ -263,7 +265,7 @@ public class CameraFollow : MonoBehaviour
 	
 	private float dist, hght, hghtdamp, rotdamp, dsthgtratio;
 	public bool followVelocity;
-	private bool IsUnderBridge, IsSwipingWhileCam4, CamUnderParking, CrossedHighScore, IsOnHighSpeed, IsTutorialCamChanged;
+	private bool IsUnderBridge, IsSwipingWhileCam4, CamUnderParking, CrossedHighScore, IsOnHighSpeed, IsTutorialCamChanged, IsRestoringCam;
 	private Vector3 tmpCenterPos;
 	public tk2dSprite ParkingSlot;
 	public tk2dTextMesh SpeedometerTxt, HighSpeedText, BestHighSpeedText, CheckpointText;
@@ -278,13 +280,18 @@ public class CameraFollow : MonoBehaviour
 		if(status)
 		{
 			CamUnderParking = true;
-			// The current view is saved before easing in. The restore branch runs only while
-			// CamUnderParking is set, so it cannot restore values that were never saved.
-			dist = distance; hght = height; hghtdamp = heightDamping; rotdamp = rotationDamping;
-			tmpCenterPos = target.transform.localPosition;
+			// The current view is saved before easing in, unless a restore is still running: its
+			// view is only half restored, so the one saved before it stays. The restore branch runs
+			// only while CamUnderParking is set, so it cannot restore values that were never saved.
+			if(!IsRestoringCam)
+			{
+				dist = distance; hght = height; hghtdamp = heightDamping; rotdamp = rotationDamping;
+				tmpCenterPos = target.transform.localPosition;
+				dsthgtratio = viewHeightRatio;
+			}
+			IsRestoringCam = false;
 			heightDamping = 15f;
 			rotationDamping = 15f;
-			dsthgtratio = viewHeightRatio;
 			// The parking triggers are enlarged while eased in and set back to their smaller sizes
 			// on exit. This presumably keeps small movements from toggling the ease repeatedly.
 			ParkColl1.size = new Vector3(35,21,45);
@@ -351,13 +358,14 @@ public class CameraFollow : MonoBehaviour
 		else if(CamUnderParking)
 		{
 			CamUnderParking = false;
+			IsRestoringCam = true;
 			target.transform.localPosition = tmpCenterPos;
-			// Re-entering the spot sets the flag again and stops this loop. The assignments below
-			// still run and put the saved view back.
+			// Re-entering the spot sets the flag again and ends this restore here, so the ease-in
+			// goes on and the assignments below wait for the next exit.
 			while(distance < dist || height < hght)
 			{
 				if(CamUnderParking)
-					break;
+					yield break;
 				distance += (distance < dist)?0.05f:0f;
 				height += (height < hght)?0.05f:0f;
 				viewHeightRatio -= (viewHeightRatio > dsthgtratio)?0.03f:0f;
@@ -373,6 +381,7 @@ public class CameraFollow : MonoBehaviour
 			heightDamping = hghtdamp;
 			rotationDamping = rotdamp;
 			CamUnderParking = false;
+			IsRestoringCam = false;
 		}
 	}
 

@@ -248,7 +248,7 @@ public class CameraTouchOrbit : MonoBehaviour
                 SeasonLocks[2].SetActive(true);
                 if (!GameConstants.IsRainUnlocked)
                 {
-                    HOTween.From(SeasonLocks[2].transform, 0.5f, new TweenParms().Prop("localScale", new Vector3(2f, 2f, 2f), true).Delay(1f).Ease(EaseType.Linear));
+                    HOTween.From(SeasonLocks[2].transform, 0.5f, new TweenParms().Prop("localScale", new Vector3(2f, 2f, 2f), false).Delay(1f).Ease(EaseType.Linear));
                     GameConstants.IsRainUnlocked = true;
                     if (GameConstants.IsSoundEnabled)
                         AudSrc.PlayOneShot(AudClips[1]);
@@ -1358,9 +1358,9 @@ public class CameraTouchOrbit : MonoBehaviour
 			else
 			{
 				SeasonLockInfo.text = " ";
-				Camera.main.backgroundColor = new Color32(147, 154, 176, 255);
 				BottomStripButtons[5].GetComponent<tk2dSprite>().color = new Color32(255, 255, 255, 255);
 			}
+			Camera.main.backgroundColor = new Color32(147, 154, 176, 255);
             RenderSettings.ambientSkyColor = new Color32(255, 255, 255, 255);
 			RenderSettings.ambientIntensity = 1;
 			RenderSettings.fog = true;

@@ -52,10 +52,13 @@ public IEnumerator FetchData ()
 
             WWW www1 = new WWW(appData[0, 2]);
              yield return www1;
+            if (www1.error == null)
+            {
                 appMaterial.mainTexture = www1.texture;
             FetchedImage = true;
             Debug.Log("URl" + appData[0, 0]);
             GameConstants.textureImage = www1.texture;
+            }
         }
 	else
 	 {

@@ -17,6 +17,8 @@ public class ScreenshotCamera : MonoBehaviour
 		// Waits 0.2 s so the scene can settle, then for end of frame before reading back.
 		yield return new WaitForSeconds(0.2f);
 		yield return new WaitForEndOfFrame();
+		// The last shot is replaced, so its texture is freed first.
+		Destroy(ScreenshotImage);
 		ScreenshotImage = new Texture2D(Screen.width,Screen.height,TextureFormat.RGB24,false);
 		RenderTexture renderTex = new RenderTexture(Screen.width,Screen.height,24);
 		SSCamera.targetTexture = renderTex;
@@ -29,6 +31,7 @@ public class ScreenshotCamera : MonoBehaviour
 		SSMaterial.mainTexture = ScreenshotImage;
 		RenderTexture.active = null;
 		SSCamera.targetTexture = null;
+		Destroy(renderTex);
 		// Disabling stops this coroutine, so the message is sent from the last frame of it;
 		// enabling again takes a new screenshot.
 		gameObject.SetActive(false);

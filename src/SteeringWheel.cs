@@ -70,12 +70,16 @@ public class SteeringWheel : MonoBehaviour {
 							// Cast a ray in the next frame and check the new angle. If its out of <-rotAngle, rotAngle>, clamp the the min, max values
 							float temp 	= (360f + Mathf.Atan2 (hit.point.x - transform.position.x, hit.point.y - transform.position.y) * Mathf.Rad2Deg) % 360;
 							// A jump over 300 means crossing 0/360, e.g. 355 to 5 adds 360 + 5 -
-							// 355 = 10; the opposite crossing, 5 to 355, adds nothing.
+							// 355 = 10; the opposite crossing, 5 to 355, adds 355 - 5 - 360 = -10.
 							if(Mathf.Abs(temp - previousAngle) > 300)		// For Tweakings like 5 -> 355,  or 355 -> 5
 							{
 								if(temp - previousAngle < 0)
 								{
 									angleSum +=  360 + temp - previousAngle; 
+								}
+								else
+								{
+									angleSum += temp - previousAngle - 360;
 								}
 							}
 							else
@@ -136,6 +140,10 @@ public class SteeringWheel : MonoBehaviour {
 					if(temp - previousAngle < 0)
 					{
 						angleSum +=  360 + temp - previousAngle; 
+					}
+					else
+					{
+						angleSum += temp - previousAngle - 360;
 					}
 				}
 				else

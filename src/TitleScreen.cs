@@ -200,12 +200,12 @@ public class TitleScreen : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.Escape) && !IsBackPressed)
         {
             // HandleEscape
-            if (ControlsPopup.transform.localPosition.x > 0)
+            if (ControlsPopup.transform.localPosition.x >= 0)
             {
                 ButtonActions("OpenCloseControls");
             }
             else
-            if (CreditsPopup.transform.localPosition.x > 0)
+            if (CreditsPopup.transform.localPosition.x >= 0)
             {
                 ButtonActions("OpenCloseCredits");
             }
@@ -315,8 +315,9 @@ public class TitleScreen : MonoBehaviour
                 // succeeds.
                 if (GooglePlayConnection.State != GPConnectionState.STATE_CONNECTED)
                 {
-                    // This handler removes itself when called, so each press adds exactly one
-                    // pending subscription.
+                    // This handler removes itself when called, and a press made before the
+                    // result arrives replaces the pending subscription, so only one ever waits.
+                    GooglePlayConnection.ActionConnectionResultReceived -= ActionConnectionResultReceived2;
                     GooglePlayConnection.ActionConnectionResultReceived += ActionConnectionResultReceived2;
                     GooglePlayConnection.Instance.Connect();
                 }
@@ -382,6 +383,7 @@ public class TitleScreen : MonoBehaviour
                 }
                 else
                 {
+                    GooglePlayConnection.ActionConnectionResultReceived -= ActionConnectionResultReceived;
                     GooglePlayConnection.ActionConnectionResultReceived += ActionConnectionResultReceived;
                     GooglePlayConnection.Instance.Connect();
                 }
@@ -465,6 +467,7 @@ public class TitleScreen : MonoBehaviour
                 // and it loads even if that attempt fails.
                 if (GooglePlayConnection.State != GPConnectionState.STATE_CONNECTED)
                 {
+                    GooglePlayConnection.ActionConnectionResultReceived -= ActionConnectionResultReceived3;
                     GooglePlayConnection.ActionConnectionResultReceived += ActionConnectionResultReceived3;
                     GooglePlayConnection.Instance.Connect();
                 }

@@ -107,6 +107,14 @@ public class Level
 		Assert.True(Coordinate(Play.Shown(shots[1], "MainCamera"), 2) < Coordinate(Play.Shown(shots[1], "Mini Zeal"), 2));
 		Assert.True(Coordinate(Play.Shown(shots[2], "MainCamera"), 1) < 2.5f, "eased down in the parking area");
 		Assert.Contains("analytics: event Changed camera to 3", play.Run(At("Level_2").Concat(Play.Drive).ToArray()));
+		// Rolling out past the far end and straight back in, while the view is still being restored, eases it down again.
+		play.Set("CAMERA_INDEX", 1);
+		output = play.Run(At("Level_2").Concat(Play.Drive).Concat(new[]
+		{
+			"press HUD ButtonActions GasDown", "wait 3", "press HUD ButtonActions GasUp", "wait 1.5", "press HUD ButtonActions BrakeDown", "wait 0.5",
+			"press HUD ButtonActions BrakeUp", "wait 3.4", "press HUD ButtonActions BrakeDown", "wait 1", "screen",
+		}).ToArray());
+		Assert.True(Coordinate(Play.Shown(output, "MainCamera"), 1) < 2.5f, "eased down again");
 	}
 
 	[Fact]

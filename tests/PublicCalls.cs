@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Calls no screen makes, made in this process on the player's own engine.
+// Calls no screen makes, and presses quicker than a frame, made in this process on the player's own engine.
 public class PublicCalls
 {
 	static StringWriter Start(Play play)
@@ -30,6 +30,20 @@ public class PublicCalls
 		GameConstants.DeleteData();
 		Assert.Equal(0, GameConstants.GameplayCount);
 		Assert.DoesNotContain("GAMEPLAY_COUNT", File.ReadAllText(Path.Combine(play.SaveDir, "prefs.txt")));
+	}
+
+	[Fact]
+	public void NextPressedTwiceBeforeSignInSubmitsAndLoadsOnce()
+	{
+		using Play play = Play.Started().Set("IS_FIRST_TRY", 0);
+		StringWriter output = Start(play);
+		Player.Game.Wait(6);
+		GameObject title = Engine.Objects.First(o => o.name == "TitleScreen");
+		title.SendMessage("ButtonActions", "Next");
+		title.SendMessage("ButtonActions", "Next");
+		Player.Game.Wait(4);
+		Assert.Equal(1, output.ToString().Split("score submitted: YOUR_SCORE_LEADERBOARD_ID").Length - 1);
+		Assert.Equal(1, output.ToString().Split("scene loaded: 3_LevelSelectScreen").Length - 1);
 	}
 
 	[Fact]

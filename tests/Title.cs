@@ -30,9 +30,11 @@ public class Title
 	public void EscapeShutsTheOpenPanelElseAsksForABreak()
 	{
 		using Play play = Play.Started();
-		string output = play.Run(Then("press TitleScreen ButtonActions OpenCloseSettings", "wait 1", "screen", "key escape", "wait 1", "screen", "key escape", "answer no", "key escape", "answer yes"));
+		string output = play.Run(Then("press TitleScreen ButtonActions OpenCloseControls", "wait 1.2", "key escape", "wait 1.2",
+			"press TitleScreen ButtonActions OpenCloseSettings", "wait 1", "screen", "key escape", "wait 1", "screen", "key escape", "answer no", "key escape", "answer yes"));
 		Assert.Contains("SettingsPopup [Panel_Settings] at (0.25", output);
 		Assert.EndsWith("at (-0.25, 0, 0)", Play.Shown(output, "TitleScreen/SettingsPopup"));
+		Assert.EndsWith("at (-1.6, 0, 0)", Play.Shown(output, "TitleScreen/ControlsPopup"));
 		Assert.Equal(2, output.Split("dialog: Alert!! - Do you want to take a break ?").Length - 1);
 		Assert.EndsWith("quit\n", output);
 	}

@@ -202,7 +202,7 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get { return held.Count > 0 ? new Vector3(held[0].position.x, held[0].position.y, 0) : Vector3.zero; } }
 	}
 
-	public class Texture { }
+	public class Texture : Object { }
 
 	public enum TextureFormat { RGB24 }
 
