@@ -349,8 +349,8 @@ public class CameraTouchOrbit : MonoBehaviour
                     // The name must be set before the lookups below, because the front and back
                     // children are found by the clone name plus "_Front" or "_Back".
                     clone.name = Trailers[i].name;
-                    Transform F = clone.transform.FindChild(clone.name + "_Front") as Transform;
-                    Transform B = clone.transform.FindChild(clone.name + "_Back") as Transform;
+                    Transform F = clone.transform.FindChild(clone.name + "_Front");
+                    Transform B = clone.transform.FindChild(clone.name + "_Back");
                     // For trailer rigs, the top speed and kinematic state live on the front and
                     // back children, not on the root.
                     VehicleTopSpeeds.Add((F.GetComponent<EVP.VehicleController>().maxSpeedForward * 3.0f));
@@ -427,8 +427,8 @@ public class CameraTouchOrbit : MonoBehaviour
                     GameObject clone = (GameObject)Instantiate(Trailers[i], new Vector3(XPosition += 5, -5f, 0f), CarInitalPosition.rotation);
 
                     clone.name = Trailers[i].name;
-                    Transform F = clone.transform.FindChild(clone.name + "_Front") as Transform;
-                    Transform B = clone.transform.FindChild(clone.name + "_Back") as Transform;
+                    Transform F = clone.transform.FindChild(clone.name + "_Front");
+                    Transform B = clone.transform.FindChild(clone.name + "_Back");
                     VehicleTopSpeeds.Add((F.GetComponent<EVP.VehicleController>().maxSpeedForward * 3.0f));
 
                     F.GetComponent<Rigidbody>().isKinematic = true;
@@ -765,7 +765,7 @@ public class CameraTouchOrbit : MonoBehaviour
 		}
 		// The camera sits `distance` units back along its own view direction from TargetPosition.
 		// With distance 5, it stays 5 units from the vehicle whatever the orbit angle.
-		transform.position = TargetPosition - (rotation * Vector3.forward * (float)distance);
+		transform.position = TargetPosition - (rotation * Vector3.forward * distance);
 		
 	}
 	
@@ -1147,10 +1147,10 @@ public class CameraTouchOrbit : MonoBehaviour
         // CentrePoint, and the back is made dynamic with sleep prevention so it trails behind.
         if (CurrentVehicleCollections[CurrentVehicleIndex].name == "Freightranger 230" || CurrentVehicleCollections[CurrentVehicleIndex].name == "Prime Fueler" || CurrentVehicleCollections[CurrentVehicleIndex].name == "Steel Blizzard" || CurrentVehicleCollections[CurrentVehicleIndex].name == "Blue Slinger")
 		{
-            Transform F = CurrentVehicleCollections[CurrentVehicleIndex].transform.FindChild(CarName.text + "_Front") as Transform;
+            Transform F = CurrentVehicleCollections[CurrentVehicleIndex].transform.FindChild(CarName.text + "_Front");
 			CF.target = F.FindChild("CentrePoint");
 
-            Transform B = CurrentVehicleCollections[CurrentVehicleIndex].transform.FindChild(CarName.text + "_Back") as Transform;
+            Transform B = CurrentVehicleCollections[CurrentVehicleIndex].transform.FindChild(CarName.text + "_Back");
             B.transform.GetComponent<RigidbodySleepPrevention>().enabled = true;
 			B.GetComponent<Rigidbody>().isKinematic = false;
 		}

@@ -833,7 +833,7 @@ public class Store : MonoBehaviour {
 	}
 	
 	void CalcualteProgress() {
-		int amount = (int)(Mathf.FloorToInt(async.progress*100));
+		int amount = Mathf.FloorToInt(async.progress*100);
 		Txt_PercentageLoaded.text = LanguageManager.Instance.GetTextValue("Loading") + "   " + amount + " %";
 		LoadingBar.dimensions = new Vector2(amount*4, 15);
 	}
