@@ -32,10 +32,9 @@ public IEnumerator FetchData ()
 	
 	if (www.error == null)
 	{
-			string[] ads = new string[11];
 			// The response holds records separated by '#' and fields separated by '|'. The last
 			// split piece is skipped, and input is clamped to 10 records of 16 fields each.
-			ads = www.text.Split( "#"[0] );
+			string[] ads = www.text.Split( "#"[0] );
 			
 			for(int i=0; i < ads.Length-1 && i < appData.GetLength(0) ;i++)
 			 {

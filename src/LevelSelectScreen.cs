@@ -357,8 +357,8 @@ public class LevelSelectScreen : MonoBehaviour
         // while this scene is open.
         if (GameConstants.IsLevelUnlockPurchased)
         {
-            LevelLocks[0].gameObject.gameObject.SetActive(false);
-            LevelLocks[1].gameObject.gameObject.SetActive(false);
+            LevelLocks[0].gameObject.SetActive(false);
+            LevelLocks[1].gameObject.SetActive(false);
         }
 
     }
@@ -550,8 +550,7 @@ public class LevelSelectScreen : MonoBehaviour
     /// </summary>
     void CalcualteProgress()
     {
-		float progress = async.progress;
-        int tmp = Mathf.FloorToInt(progress * 100);
+        int tmp = Mathf.FloorToInt(async.progress * 100);
         PercentageLoadedTxt.text = LanguageManager.Instance.GetTextValue("Loading") + "   " + tmp + " %";
         LoadingBar.dimensions = new Vector2(tmp * 4, 15);
     }
